@@ -343,6 +343,7 @@ public class GlobalShit : MonoBehaviour {
 			0,
 			0
 		);
+		player.GetComponent<Player>().RemoveUpgrades();
 		start_timer = 3;
 		kill_count = 0;
 		level_enemy_count = 0;

@@ -141,5 +141,11 @@ public class Player : MonoBehaviour {
 		}
 	}
 	public void RemoveUpgrades() {
+		damage		= 1;
+		speed		= 2;
+		run_speed	= 4;
+		gatling		= false;
+		invincible	= false;
+		hidden		= false;
 	}
 }

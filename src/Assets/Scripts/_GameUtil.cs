@@ -421,23 +421,9 @@ namespace GameUtil
 
         public void Update(ref int active_count)
         {
-            if (active == true && active_count != 1)
-            {
-                if (time < 25 * active_count - 1)
-                    active_count--;
-            }
-            else
-            {
-                if (active)
-                {
-                    if (time < 0)
-                    {
-                        active = false;
-                        time = Time.deltaTime;
-                    }
-                    time -= Time.deltaTime;
-                }
-            }
+            if (active == true && time < 25 * (active_count - 1))
+                active_count--;
+            Update();
         }
 
         public void SetTimer(bool should_activate, ref int active_count)
