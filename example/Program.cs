@@ -22,7 +22,7 @@ public static class Program {
 			try {
 				Do(words);
 			} catch(Exception e) when(e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
-				Console.WriteLine("Cannot do that: " + e.Message);
+				Console.WriteLine("Cannot do that: " + (e is IndexOutOfRangeException ? "too few words" : e.Message));
 			}
 			Show();
 		}

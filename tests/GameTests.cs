@@ -244,9 +244,9 @@ public class GameTests {
 
 		shitter.UsePowerup(0);
 		shitter.UsePowerup(0);
-		Host.Run(Host.FRAME);
+		Host.Run(24.5f);
 		Assert.Equal(4, player.damage);
-		Host.Run(25.1f);
+		Host.Run(1);
 		Assert.Equal(2, player.damage);
 		Host.Run(25);
 		Assert.Equal(1, player.damage);

@@ -18,27 +18,25 @@ public class BulletPhysics : MonoBehaviour {
 	}
 
 	void Update() {
-		// Bullets fly flat: the owner's fall doesn't pull them down.
-		Vector3 velocity = transform.forward * bullet.speed
-			+ new Vector3(start_velocity.x, 0, start_velocity.z);
-		transform.position += velocity * Time.deltaTime;
-
+		if(faction == GameUtil.Faction.PLAYER) {
+			Bounds bounds = GetComponent<BoxCollider>().bounds;
+			foreach(EnemyGuy enemy in shitter.enemies) {
+				if(enemy.GetComponent<BoxCollider>().bounds.Intersects(bounds)) {
+					shitter.RemoveEnemy(enemy.gameObject, damage);
+					Remove();
+					return;
+				}
+			}
+		}
 		life += Time.deltaTime;
 		if(life > bullet.life_time) {
 			Remove();
 			return;
 		}
-		if(faction != GameUtil.Faction.PLAYER) {
-			return;
-		}
-		Bounds bounds = GetComponent<BoxCollider>().bounds;
-		foreach(EnemyGuy enemy in shitter.enemies) {
-			if(enemy.GetComponent<BoxCollider>().bounds.Intersects(bounds)) {
-				shitter.RemoveEnemy(enemy.gameObject, damage);
-				Remove();
-				return;
-			}
-		}
+		// Bullets fly flat: the owner's fall doesn't pull them down.
+		Vector3 velocity = transform.forward * bullet.speed
+			+ new Vector3(start_velocity.x, 0, start_velocity.z);
+		transform.position += velocity * Time.deltaTime;
 	}
 
 	public void Remove() {

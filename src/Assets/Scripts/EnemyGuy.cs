@@ -13,14 +13,15 @@ public class EnemyGuy : MonoBehaviour {
 	// Called by GlobalShit every playing frame, even before Start.
 	public void DoAttack() {
 		Player player = shitter.player.GetComponent<Player>();
-		if(!player.hidden) {
+		bool touching = CollideWithPlayer(shitter.player.GetComponent<BoxCollider>().bounds);
+		// It stops where it touches the player.
+		if(!player.hidden && !touching) {
 			Vector3 to_player = shitter.player.transform.position - transform.position;
 			to_player.y = 0;
 			transform.position += to_player.normalized * data.speed * Time.deltaTime;
 		}
 		attack_timer -= Time.deltaTime;
-		if(attack_timer < 0 && !player.invincible
-				&& CollideWithPlayer(shitter.player.GetComponent<BoxCollider>().bounds)) {
+		if(touching && attack_timer < 0 && !player.invincible) {
 			attack_timer = attack_pause;
 			shitter.player_health--;
 		}
