@@ -35,17 +35,10 @@ public static class Program {
 				Host.Run(Host.FRAME);
 				break;
 			case "press":
-				KeyCode key = Key(words[1]);
-				Input.down.Add(key);
-				Input.held.Add(key);
-				Host.Run(Host.FRAME);
-				Input.held.Remove(key);
+				Hold(Key(words[1]), Host.FRAME);
 				break;
 			case "hold":
-				Input.down.Add(Key(words[1]));
-				Input.held.Add(Key(words[1]));
-				Host.Run(float.Parse(words[2]));
-				Input.held.Remove(Key(words[1]));
+				Hold(Key(words[1]), float.Parse(words[2]));
 				break;
 			case "mouse":
 				Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
@@ -62,6 +55,13 @@ public static class Program {
 		}
 	}
 
+	// The key goes down and is held while the game runs that long.
+	static void Hold(KeyCode key, float seconds) {
+		Input.down.Add(key);
+		Input.held.Add(key);
+		Host.Run(seconds);
+		Input.held.Remove(key);
+	}
 	static KeyCode Key(string name) {
 		return Enum.Parse<KeyCode>(name);
 	}
