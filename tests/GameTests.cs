@@ -109,6 +109,21 @@ public class GameTests {
 		Assert.Empty(shitter.enemies);
 		Host.Run(5.1f);
 		Assert.Equal(3, shitter.enemies.Count);
+		// All 13 of its enemies spawn, so killing them wins.
+		for(float t = 0; t < 20 && !shitter.VictoryScreen.activeSelf; t += Host.FRAME) {
+			foreach(EnemyGuy left in shitter.enemies.ToList()) {
+				shitter.RemoveEnemy(left.gameObject, 3);
+			}
+			Host.Run(Host.FRAME);
+		}
+		Assert.True(shitter.VictoryScreen.activeSelf);
+
+		// Back on level 0, enemies come every 2 seconds again, not at level 1's 3.
+		shitter.level_id = 0;
+		shitter.Reset();
+		WaitForEnemy();
+		Host.Run(2.1f);
+		Assert.Equal(2, shitter.enemies.Count);
 	}
 
 	[Fact]

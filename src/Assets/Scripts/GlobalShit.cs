@@ -185,6 +185,7 @@ public class GlobalShit : MonoBehaviour {
 
 	void InitializeLevel() {
 		uint enemy_count = 0;
+		spawn_rate = 0;
 		int level_num = level_id;
 		do {
 			int index = level_num % levels.Count;
@@ -197,7 +198,7 @@ public class GlobalShit : MonoBehaviour {
 	}
 
 	void Spawn(Level level) {
-		if(spawned_enemies > level.num_enemies) {
+		if(spawned_enemies > level_enemy_count) {
 			return;
 		}
 		for(int i = 0; i < level.count_per_tick; i++) {
