@@ -35,6 +35,16 @@ public class GameTests {
 		float scale = Screen.height / (2 * Camera.main.orthographicSize);
 		Input.mousePosition = new Vector3(Screen.width / 2 + point.x * scale, Screen.height / 2 + point.z * scale, 0);
 	}
+	// Kills each enemy as it spawns, for 20 seconds at most.
+	void KillEnemiesUntilVictory() {
+		for(float t = 0; t < 20 && !shitter.VictoryScreen.activeSelf; t += Host.FRAME) {
+			foreach(EnemyGuy left in shitter.enemies.ToList()) {
+				shitter.RemoveEnemy(left.gameObject, 3);
+			}
+			Host.Run(Host.FRAME);
+		}
+		Assert.True(shitter.VictoryScreen.activeSelf);
+	}
 	EnemyGuy WaitForEnemy() {
 		while(shitter.enemies.Count == 0) {
 			Host.Run(Host.FRAME);
@@ -110,13 +120,7 @@ public class GameTests {
 		Host.Run(5.1f);
 		Assert.Equal(3, shitter.enemies.Count);
 		// All 13 of its enemies spawn, so killing them wins.
-		for(float t = 0; t < 20 && !shitter.VictoryScreen.activeSelf; t += Host.FRAME) {
-			foreach(EnemyGuy left in shitter.enemies.ToList()) {
-				shitter.RemoveEnemy(left.gameObject, 3);
-			}
-			Host.Run(Host.FRAME);
-		}
-		Assert.True(shitter.VictoryScreen.activeSelf);
+		KillEnemiesUntilVictory();
 
 		// Back on level 0, enemies come every 2 seconds again, not at level 1's 3.
 		shitter.level_id = 0;
@@ -144,12 +148,7 @@ public class GameTests {
 		Assert.False(enemy.gameObject.activeInHierarchy);
 		Assert.Equal(1, shitter.currency_count);
 
-		while(!shitter.VictoryScreen.activeSelf) {
-			foreach(EnemyGuy left in shitter.enemies.ToList()) {
-				shitter.RemoveEnemy(left.gameObject, 3);
-			}
-			Host.Run(Host.FRAME);
-		}
+		KillEnemiesUntilVictory();
 		Assert.Equal(5, shitter.currency_count);
 		shitter.NextLevel();
 		Assert.Equal(1, shitter.level_id);
