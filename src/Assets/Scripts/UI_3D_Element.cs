@@ -62,8 +62,6 @@ public class UI_3D_Element : MonoBehaviour
         GameObject global_shit_object = GameObject.FindGameObjectWithTag("GlobalShitter");
         global_shit = global_shit_object.GetComponent<GlobalShit>();
 
-        Transform player_object_transform = global_shit.player.transform;
-
         cosmetics = gameObject.GetComponent<PlayerCosmetics>();
         state = new GameUtil.PlayerColorsAndStates(gameObject);
     }
